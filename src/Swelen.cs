@@ -27,7 +27,7 @@ public class Swelen : MonoBehaviour {
 	
 	void OnGUI() {
 		if(displayBanner) {
-			if (GUI.Button(Main.adaptPosition(new Rect((320-bannerWidth)/2, (480-bannerHeight), 320, 50)), string.Empty, banner_style)) {
+			if (GUI.Button(Main.adaptPosition(new Rect((320-bannerWidth)/2, (480-bannerHeight), bannerWidth, bannerHeight)), string.Empty, banner_style)) {
 				Application.OpenURL(bannerURL);
 			}
 		}
